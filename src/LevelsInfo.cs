@@ -28,6 +28,7 @@ public class LevelsInfo : MonoBehaviour
         {
             SetStatus(1,1);
         }
+        SetupGrid();
     }
 
     void SetupGrid()

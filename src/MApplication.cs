@@ -34,6 +34,7 @@ public class MApplication
 		Localization.setDictionary("xml/localisation");
 		Localization.setLanguage("language");//this is name of file in folder Localization stored default language identifier
 		Screen.sleepTimeout = -1;//не отключает подсветку экрана при простое
+		resize();
 	}
 
 	public static MApplication instance

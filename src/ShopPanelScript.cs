@@ -29,6 +29,7 @@ public class ShopPanelScript : MonoBehaviour {
 	void OnCloseClick(){
 		SoundManagerScript.Instance.PlayClick ();
 		gameObject.SetActive (false);
+		Time.timeScale = 1;
 		CharacterScript.Instance.CompleteLevel (Score);
 	}
 
