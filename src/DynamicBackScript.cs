@@ -56,7 +56,12 @@ public class DynamicBackScript : MonoBehaviour
 		if (isSecond) 
 			ResetPosition();
 		if (!LinkedBack.GetComponent<DynamicBackScript>()._isInited)
+		{
+			// The partner's Start has not run yet, so it takes this level's set and sprite from here.
+			LinkedBack.GetComponent<DynamicBackScript>()._backIndex = _backIndex;
+			LinkedBack.GetComponent<SpriteRenderer>().sprite = LinkedBack.GetComponent<DynamicBackScript>().LocationSprites[_backIndex];
 			LinkedBack.GetComponent<DynamicBackScript>().Init(true);
+		}
 	}
 
 	// Update is called once per frame

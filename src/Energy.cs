@@ -105,6 +105,7 @@ public class Energy : MonoBehaviour
     public void ChangeEnergy(int _count)
     {
         count+=_count;
+        label.text = count + " / " + maxEnergy;
     }
 
 }

@@ -49,7 +49,7 @@ public class FireBreathScript : MonoBehaviour {
     private void SetText(Vector3 pos)
     {
         Instantiate(ScoreTextPrefab,
-            pos, new Quaternion(0, 0, 0, 0));
+            pos, Quaternion.identity);
     }
 
     private void SetFire(Transform target)

@@ -75,7 +75,7 @@ public class LevelsInfo : MonoBehaviour
 
     public static bool IsLastUnlockedLevel(int levelId)
     {
-        int res = 0;
+        int res = LevelsCount;
         for (int i = 1; i <LevelsCount+1; i++)
         {
             if (GetStatus(i) == 0)

@@ -88,7 +88,7 @@ public class ScrollingScript : MonoBehaviour
                 firstChild.position = new Vector3(
                     backgroundPrev.x + backgroundPrevSize.x,
                     firstChild.position.y,
-                    backgroundPart[1].position.z);
+                    firstChild.position.z);
                 backgroundPart.Remove(firstChild);
                 backgroundPart.Add(firstChild);
             }

@@ -58,7 +58,7 @@ public class ShopItemScript : MonoBehaviour {
 		if (_bonusLevel > (int)Index.y) {
 			_bonusState = 2; //Full state
 		} else {
-			_bonusState = (_bonusCost > MApplication.instance.profile.score) ? 1 : 0;
+			_bonusState = (_bonusCost > MApplication.instance.profile.score || _bonusLevel < (int)Index.y) ? 1 : 0;
 		}
 
 		BonusImage.sprite = Resources.Load<Sprite> ("heli/market" + Index.x + Index.y + _bonusState);

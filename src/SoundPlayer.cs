@@ -31,7 +31,7 @@ public class SoundPlayer : MonoBehaviour
     }
     public void PlayAtPoint(AudioClip clip, Vector3 point)
     {
-        AudioSource.PlayClipAtPoint(clip, point);
+        AudioSource.PlayClipAtPoint(clip, point, MSound.volume);
     }
     public void PlayAtPoint(AudioClip clip, float volume, Vector3 point)
     {

@@ -179,6 +179,11 @@ public class LevelTests : GameTest
         Assert.Equal("2000", Find<Text>("ShopScore").text);
         Host.Click("BuyThrowers1");
         Assert.Equal(1, Profile.ThrowersBonus);
+        Profile.HpBonus = 0;
+        Profile.score = 20000;
+        ShopPanelScript.Instance.InitShop();
+        Assert.Equal(new[] { "05000", "115000" }, new[] { "Hp1", "Hp2" }.Select(State));
+        Profile.score = 2000;
 
         Host.Click("VideoAd");
         Assert.Equal(7000, Profile.score);
@@ -240,6 +245,11 @@ public class LevelTests : GameTest
 
         Level(8, quiet: true);
         Assert.Equal("location2", Find<SpriteRenderer>("Back1").sprite.name);
+        var set2 = Find<DynamicBackScript>("Back2").Back2BuildingLocalPos;
+        var back2Now = Find<Transform>("Back2");
+        var buildings = Enumerable.Range(0, back2Now.childCount).Select(back2Now.GetChild).ToArray();
+        Assert.NotEmpty(buildings);
+        Assert.All(buildings, b => Assert.Contains(b.localPosition, set2));
         Level(15, quiet: true);
         Assert.Equal("location3", Find<SpriteRenderer>("Back1").sprite.name);
     }

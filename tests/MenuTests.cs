@@ -143,6 +143,7 @@ public class MenuTests : GameTest
         Host.Press(KeyCode.S);
         Host.Frame();
         Assert.Equal(29, Energy.Instance.count);
+        Assert.Equal("29 / 30", Find<Text>("EnergyLabel").text);
         Host.Press(KeyCode.W);
         Host.Frame();
         Host.Press(KeyCode.S);

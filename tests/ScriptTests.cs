@@ -155,7 +155,7 @@ public class ScriptTests : GameTest
         player.Play(clip, .5f);
         player.PlayAtPoint(clip, Vector3.zero);
         player.PlayAtPoint(clip, .5f, Vector3.zero);
-        Assert.Equal(new[] { "0.5", "0.25", "1", "0.25" }, Host.Lines.Select(l => l.Split(' ')[3].TrimEnd(')')));
+        Assert.Equal(new[] { "0.5", "0.25", "0.5", "0.25" }, Host.Lines.Select(l => l.Split(' ')[3].TrimEnd(')')));
     }
 
     [Fact]
