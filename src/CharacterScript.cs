@@ -141,18 +141,18 @@ public class CharacterScript : MonoBehaviour
 
 		if (!_projectilesLastSet.Any())
 			return;
-		bool anyOnScene = true;
+		bool batchCleared = true;
 
 		for (int i = 0; i < _activeThrowersCount; i++)
 		{
 			// With nothing on scene, the oldest batch counts as cleared.
 			if (!_projectilesOnScene.Any())
 				break;
-			bool OnScene = !_projectilesOnScene.Contains(_projectilesLastSet[i]);
-			anyOnScene = anyOnScene && OnScene;
+			bool offScene = !_projectilesOnScene.Contains(_projectilesLastSet[i]);
+			batchCleared = batchCleared && offScene;
 		}
 
-		if (anyOnScene)
+		if (batchCleared)
 		{
 			for (int i = 0; i < _activeThrowersCount; i++)
 				_projectilesLastSet.RemoveAt(0);
@@ -185,11 +185,11 @@ public class CharacterScript : MonoBehaviour
 	#region equipment camera
 	void MoveCam()
 	{
-		var camTransform = _cam.transform.position;
+		var camPosition = _cam.transform.position;
 		// Camera sits orthographicSize / 1.3 above the player (about 2.77 at size 3.6), keeping
 		// the player low on screen so more space lies ahead.
-		camTransform.y = transform.position.y + _cam.orthographicSize / 1.3f;
-		_cam.transform.position = camTransform;
+		camPosition.y = transform.position.y + _cam.orthographicSize / 1.3f;
+		_cam.transform.position = camPosition;
 	}
 
 	#endregion

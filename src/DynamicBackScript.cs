@@ -44,10 +44,10 @@ public class DynamicBackScript : MonoBehaviour
 		var cam = Camera.main;
 		float camHeight = 2f * cam.orthographicSize;
 		float camWidth = camHeight * cam.aspect;
-		float spriteWidth = camWidth / GetComponent<Renderer>().bounds.size.x;
-		float spriteHeight = camHeight / GetComponent<Renderer>().bounds.size.y;
+		float scaleX = camWidth / GetComponent<Renderer>().bounds.size.x;
+		float scaleY = camHeight / GetComponent<Renderer>().bounds.size.y;
 		// Fills the view width and twice the view height.
-		transform.localScale = new Vector2(spriteWidth, spriteHeight * 2);
+		transform.localScale = new Vector2(scaleX, scaleY * 2);
 		transform.position = new Vector3(0, 0, cam.transform.position.z + 1);
 		// Set before starting the linked background, so the two never re-enter each other's Init.
 		_isInited = true;

@@ -21,7 +21,7 @@ public class EnemyScript : MonoBehaviour
         transform.position = position;
         var endValue = CalculateEndX(position.x);
         var duration = CalculateAnimDuration();
-        var easeType = SetEaseType();
+        var easeType = ChooseEaseType();
         // Loops of -1 with Yoyo sweep back and forth forever. The duration covers one pass.
         transform.DOMoveX(endValue, duration).SetLoops(-1, LoopType.Yoyo).SetEase(easeType);
     }
@@ -59,7 +59,7 @@ public class EnemyScript : MonoBehaviour
         
     }
 
-    private Ease SetEaseType()
+    private Ease ChooseEaseType()
     {
         var curLevel = LevelsInfo.GetCurrentLevel();
         var levelCount = LevelManagerScript.LevelsCount;
@@ -102,9 +102,9 @@ public class EnemyScript : MonoBehaviour
     {
         // Speed is drawn from BaseSpeed up to 0.05 more per level. Level 4 gives 0.3–0.51, so one
         // pass lasts about 1.96–3.33 s.
-        var speedFactore = BaseSpeed + BaseMultiplier*LevelsInfo.GetCurrentLevel();
+        var maxSpeed = BaseSpeed + BaseMultiplier*LevelsInfo.GetCurrentLevel();
 
-        var speed = UnityEngine.Random.Range(BaseSpeed, speedFactore+0.01f);
+        var speed = UnityEngine.Random.Range(BaseSpeed, maxSpeed+0.01f);
         return 1f/speed;
     }
     

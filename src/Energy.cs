@@ -74,15 +74,15 @@ public class Energy : MonoBehaviour
         TimeStock += dif;
         LastTimeLaunched = DateTime.Now.Ticks;
 
-        var tsSTOCK = new TimeSpan(TimeStock);
+        var stock = new TimeSpan(TimeStock);
         if (restoreInMinutes > 0)
         {
-            int tt = (int)tsSTOCK.TotalMinutes/restoreInMinutes;
-            if (tt > 0)
+            int restored = (int)stock.TotalMinutes/restoreInMinutes;
+            if (restored > 0)
             {
-                ChangeEnergy(tt);
-                var tsRESTORE = new TimeSpan(restoreInMinutes/60, restoreInMinutes%60, 0);
-                TimeStock %= tsRESTORE.Ticks;
+                ChangeEnergy(restored);
+                var restorePeriod = new TimeSpan(restoreInMinutes/60, restoreInMinutes%60, 0);
+                TimeStock %= restorePeriod.Ticks;
             }
 
         }
@@ -102,9 +102,9 @@ public class Energy : MonoBehaviour
         }
     }
 
-    public void ChangeEnergy(int _count)
+    public void ChangeEnergy(int amount)
     {
-        count+=_count;
+        count+=amount;
         label.text = count + " / " + maxEnergy;
     }
 

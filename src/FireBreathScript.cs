@@ -32,10 +32,10 @@ public class FireBreathScript : MonoBehaviour {
         {
             BurnSound.play();
             var spRenderer = gm.GetComponent<SpriteRenderer>();
-            var type = spRenderer.sprite.name;
+            var spriteName = spRenderer.sprite.name;
             // Expects a burnt sprite named "<sprite name>_2" under Resources/art. If it is
             // missing, Resources.Load returns null and the object loses its sprite.
-            spRenderer.sprite = Resources.Load<Sprite>("art/"+type+"_2");
+            spRenderer.sprite = Resources.Load<Sprite>("art/"+spriteName+"_2");
             Score += 100;
             ScoreText.text = Score.ToString();
             gm.tag = "Untagged";

@@ -33,7 +33,7 @@ public class LevelManagerScript : MonoBehaviour
 	private readonly int[] _scoreValues = {100, 50, -200};
 
 	public Object[] EnemyPrefs;
-	private float _levelLenght;
+	private float _levelLength;
 	private float _timer;
 	private bool _isCompleted;
 
@@ -64,8 +64,8 @@ public class LevelManagerScript : MonoBehaviour
 		_cam = Camera.main;
 		_spawnTimer = _currentSpawnTime;
 		// Level 5 lasts 110 seconds.
-		_levelLenght = 60f + 10*LevelsInfo.GetCurrentLevel();
-		_timer = _levelLenght;
+		_levelLength = 60f + 10*LevelsInfo.GetCurrentLevel();
+		_timer = _levelLength;
 		SetScoreUi();
 		// Without a music object the level runs silently.
 		if (!MMusic.Instance)
@@ -108,7 +108,7 @@ public class LevelManagerScript : MonoBehaviour
 	{
 		// Every 5 s the shortest gap grows toward the longest; at level 0 the step is (4.5 − 0.5)
 		// / 60 / 5 ≈ 0.013 s.
-		float difRate = (_maxObjSpawnTime - _minObjSpawnTime) / ((int)_levelLenght) / DifDeltaTime;
+		float difRate = (_maxObjSpawnTime - _minObjSpawnTime) / ((int)_levelLength) / DifDeltaTime;
 		_minObjSpawnTime += difRate;
 	}
 

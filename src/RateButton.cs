@@ -39,8 +39,8 @@ public class RateButton : MonoBehaviour
         {
             MApplication.instance.profile.rating = 5;
             Refresh();
-            var tmp = Resources.Load("AppURL") as TextAsset;
-            Application.OpenURL(tmp.text);
+            var appUrl = Resources.Load("AppURL") as TextAsset;
+            Application.OpenURL(appUrl.text);
         });
     }
 

@@ -53,16 +53,16 @@ public class ShopItemScript : MonoBehaviour {
 		}
 		_bonusCost = _bonusCosts[(int)Index.x][(int)Index.y];
 
-		int _bonusState = 0;
+		int bonusState = 0;
 
 		if (_bonusLevel > (int)Index.y) {
-			_bonusState = 2; //Full state
+			bonusState = 2; //Full state
 		} else {
-			_bonusState = (_bonusCost > MApplication.instance.profile.score || _bonusLevel < (int)Index.y) ? 1 : 0;
+			bonusState = (_bonusCost > MApplication.instance.profile.score || _bonusLevel < (int)Index.y) ? 1 : 0;
 		}
 
-		BonusImage.sprite = Resources.Load<Sprite> ("heli/market" + Index.x + Index.y + _bonusState);
-		BonusCost.text = (_bonusState == 2) ? string.Empty : _bonusCost.ToString ();
-		BuyButton.interactable = (_bonusState == 0);
+		BonusImage.sprite = Resources.Load<Sprite> ("heli/market" + Index.x + Index.y + bonusState);
+		BonusCost.text = (bonusState == 2) ? string.Empty : _bonusCost.ToString ();
+		BuyButton.interactable = (bonusState == 0);
 	}
 }

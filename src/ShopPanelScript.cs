@@ -37,8 +37,8 @@ public class ShopPanelScript : MonoBehaviour {
 		ScoreText.text = MApplication.instance.profile.score.ToString();
 		CloseBtn.onClick.RemoveListener (OnCloseClick);
 		CloseBtn.onClick.AddListener (OnCloseClick);
-		foreach (var i in Items) {
-			i.Init ();
+		foreach (var item in Items) {
+			item.Init ();
 		}
 	}
 

@@ -11,7 +11,7 @@ public class Timer : MonoBehaviour {
 	// период запуска метода
 	private int timeMS;
 
-	public Func timerHendler;
+	public Func timerHandler;
 
 	public void newTimer(int _count, int _timeMS){
 		counter = 0;
@@ -22,7 +22,7 @@ public class Timer : MonoBehaviour {
 	public void start ()
 	{
 		if (counter < this.count) {
-			StartCoroutine (MyMethod (this.count, this.timeMS));
+			StartCoroutine (Tick (this.count, this.timeMS));
 		}
 	}
 
@@ -33,14 +33,14 @@ public class Timer : MonoBehaviour {
 		return;
 	}
 
-	IEnumerator MyMethod (int count, int timeMS)
+	IEnumerator Tick (int count, int timeMS)
 	{
 		counter++;
 		yield return new WaitForSeconds (timeMS / 1000f);
 		if (_pause == false) {
-			timerHendler (this);
+			timerHandler (this);
 			if (counter < count) {
-				StartCoroutine (MyMethod (count, timeMS));
+				StartCoroutine (Tick (count, timeMS));
 			}
 		} else {
 			counter--;

@@ -163,7 +163,7 @@ public class ScriptTests : GameTest
     {
         var timer = new GameObject("Timer").AddComponent<Timer>();
         int calls = 0;
-        timer.timerHendler = t => calls++;
+        timer.timerHandler = t => calls++;
         timer.newTimer(3, 100);
         timer.start();
         Host.Run(.25f);
@@ -260,7 +260,7 @@ public class ScriptTests : GameTest
     {
         LevelsInfo.LoadLevel(level);
         var enemy = new GameObject("Enemy").AddComponent<EnemyScript>();
-        var choose = typeof(EnemyScript).GetMethod("SetEaseType", BindingFlags.NonPublic | BindingFlags.Instance);
+        var choose = typeof(EnemyScript).GetMethod("ChooseEaseType", BindingFlags.NonPublic | BindingFlags.Instance);
         var chosen = Enumerable.Range(0, 200).Select(i => (Ease)choose.Invoke(enemy, null)).Distinct().ToList();
         Assert.Equal(Enum.GetValues<Ease>().Take(eases), chosen.OrderBy(e => e));
     }
@@ -273,7 +273,7 @@ public class ScriptTests : GameTest
         float Field(string name) => (float)typeof(LevelManagerScript)
             .GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(LevelManagerScript.Instance);
         Assert.Equal(3, Field("_maxObjSpawnTime"), 3);
-        Assert.Equal(160, Field("_levelLenght"));
+        Assert.Equal(160, Field("_levelLength"));
         Assert.InRange(Field("_spawnTimer"), .5f, 3);
         Host.Run(5.05f);
         Assert.Equal(.5f + 2.5f / 160 / 5, Field("_minObjSpawnTime"), 5);
