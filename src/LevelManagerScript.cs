@@ -59,7 +59,7 @@ public class LevelManagerScript : MonoBehaviour
 		_difTimer = DifDeltaTime;
 		// Longest gap between spawns shrinks with level: level 0 gives 4.5 s, level 10 gives 3.0
 		// s, level 20 gives 1.5 s.
-		_maxObjSpawnTime = _minObjSpawnTime + _spawnTimeDelta + _spawnTimeMultiplier * ((20 - LevelsInfo.GetCurrentLevel())/20f);
+		_maxObjSpawnTime = _minObjSpawnTime + _spawnTimeDelta + _spawnTimeMultiplier * ((LevelsCount - LevelsInfo.GetCurrentLevel())/(float)LevelsCount);
 		_currentSpawnTime = UnityEngine.Random.Range(_minObjSpawnTime, _maxObjSpawnTime);
 		_cam = Camera.main;
 		_spawnTimer = _currentSpawnTime;
@@ -70,7 +70,7 @@ public class LevelManagerScript : MonoBehaviour
 		// Without a music object the level runs silently.
 		if (!MMusic.Instance)
 			return;
-		MMusic.Instance.GetComponent<AudioSource>().clip = Resources.Load<AudioClip>(("sounds/game"));
+		MMusic.Instance.GetComponent<AudioSource>().clip = Resources.Load<AudioClip>("sounds/game");
 		MMusic.Instance.play();
 	}
 
@@ -108,7 +108,7 @@ public class LevelManagerScript : MonoBehaviour
 	{
 		// Every 5 s the shortest gap grows toward the longest; at level 0 the step is (4.5 − 0.5)
 		// / 60 / 5 ≈ 0.013 s.
-		float difRate = (_maxObjSpawnTime - _minObjSpawnTime) / ((int)_levelLength) / DifDeltaTime;
+		float difRate = (_maxObjSpawnTime - _minObjSpawnTime) / _levelLength / DifDeltaTime;
 		_minObjSpawnTime += difRate;
 	}
 

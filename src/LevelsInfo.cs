@@ -48,16 +48,12 @@ public class LevelsInfo : MonoBehaviour
 
     public static int GetStatus(int levelID)
     {
-        string lvlName = "levelStatus" + levelID;
-
-        return PlayerPrefs.GetInt(lvlName, 0);
+        return PlayerPrefs.GetInt("levelStatus" + levelID, 0);
     }
 
     public static int GetProgress(int levelID)
     {
-        string lvlName = "levelProgress" + levelID;
-
-        return PlayerPrefs.GetInt(lvlName, 0);
+        return PlayerPrefs.GetInt("levelProgress" + levelID, 0);
     }
 
     public static void SetStatus(int levelID, int status)

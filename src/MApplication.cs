@@ -33,7 +33,7 @@ public class MApplication
 		MMusic.volume = profile.musicVolume;
 		Localization.setDictionary("xml/localisation");
 		Localization.setLanguage("language");//this is name of file in folder Localization stored default language identifier
-		Screen.sleepTimeout = -1;//не отключает подсветку экрана при простое
+		Screen.sleepTimeout = SleepTimeout.NeverSleep;//не отключает подсветку экрана при простое
 		resize();
 	}
 

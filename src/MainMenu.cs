@@ -40,7 +40,6 @@ public class MainMenu : MonoBehaviour
         }
         SoundButton.onClick.AddListener (OnSoundButton);
         SoundButton.image.sprite = Resources.Load<Sprite> ("heli/gui_play_sound_" + ((MApplication.instance.profile.IsSound) ? "on" : "off"));
-        SoundButton.image.sprite = SoundButton.image.sprite;
     }
 
     void Update()

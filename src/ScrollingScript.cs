@@ -63,7 +63,7 @@ public class ScrollingScript : MonoBehaviour
     // Update is called once per frame
     public virtual void Update()
     {
-        speed = new Vector2(Mathf.Abs(GameObject.FindGameObjectWithTag("Player").GetComponent<Rigidbody2D>().velocity.x) * 1, 0);
+        speed = new Vector2(Mathf.Abs(GameObject.FindGameObjectWithTag("Player").GetComponent<Rigidbody2D>().velocity.x), 0);
         Vector3 movement =
 						new Vector3(
 							speed.x * direction.x,
